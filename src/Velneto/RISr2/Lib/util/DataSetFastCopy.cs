@@ -86,8 +86,9 @@ namespace Velneto.RISr2.Lib.util
             {
                 // The private field is written instead of the property, because setting
                 // EnforceConstraints to true validates every existing row. This depends on
-                // System.Data having a non-public field of that name.
-                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
+                // System.Data having a non-public field of that name: "enforceConstraints" in
+                // .NET Framework, "_enforceConstraints" in Mono.
+                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance) ?? typeof(DataSet).GetField("_enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
                 fi.SetValue(ds, enforceConstraints);
             }
         }
@@ -129,7 +130,7 @@ namespace Velneto.RISr2.Lib.util
             // settting the enforceConstraint back to original value.
             if (enforceConstraints)
             {
-                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance) ?? typeof(DataSet).GetField("_enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
                 fi.SetValue(newDs, enforceConstraints);
             }
 
