@@ -43,10 +43,12 @@ namespace garvaria
 
 		public static void Mark()
 		{
+			Mark("", new StackFrame(1, true));
 		}
 
 		public static void Mark(string desc)
 		{
+			Mark(desc, new StackFrame(1, true));
 		}
 
 		/// <summary>
