@@ -65,9 +65,7 @@ namespace Velneto.RISr2.Lib.ApplicationServer
                 }
                 else
                 {
-                    // Unlike the branch above, this adds one more day, so the result falls one day
-                    // after the lowest selected day.
-                    dtNextRuntime = Time.AddYears(1).AddMonths(Months.Min() - Time.Month).AddDays(Days.Min() - Time.Day + 1);
+                    dtNextRuntime = Time.AddYears(1).AddMonths(Months.Min() - Time.Month).AddDays(Days.Min() - Time.Day);
                 }
             }
 
