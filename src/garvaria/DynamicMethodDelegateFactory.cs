@@ -99,10 +99,10 @@ namespace garvaria
 				}
 			}
 
-			// Check if the method is final and if so call it
-			if (method.IsFinal)
+			// Check if the method is final or static and if so call it
+			if (method.IsFinal || method.IsStatic)
 			{
-				// Final - so call, not callvirt
+				// Final or static - so call, not callvirt (callvirt needs an instance)
 				il.Emit(OpCodes.Call, method);
 			}
 			else
