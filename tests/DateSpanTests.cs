@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Velneto.RISr2.Lib.util;
+using Xunit;
+
+namespace Velneto.RISr2.Lib.Tests
+{
+    public class DateSpanTests
+    {
+        private static DateSpan Span(int startHour, int endHour, int day = 14)
+        {
+            return new DateSpan(new DateTime(2026, 12, day, startHour, 0, 0), new DateTime(2026, 12, day, endHour, 0, 0));
+        }
+
+        private static string Show(IEnumerable<DateSpan> spans)
+        {
+            return string.Join(" ", spans.Select(s => s.Start.ToString("dd/HH") + "-" + s.End.ToString("dd/HH")));
+        }
+
+        [Fact]
+        public void Union_MergesOverlappingAndTouchingSpans()
+        {
+            Assert.Equal(Span(8, 12), Span(8, 10).Union(Span(9, 12)));
+            Assert.Equal(Span(8, 12), Span(10, 12).Union(Span(8, 10)));
+            Assert.Null(Span(8, 9).Union(Span(10, 12)));
+            Assert.Null(Span(8, 9).Union(null));
+        }
+
+        [Fact]
+        public void Intersect_GivesTheSharedPart()
+        {
+            Assert.Equal(Span(9, 10), Span(8, 10).Intersect(Span(9, 12)));
+            Assert.Equal(Span(10, 10), Span(8, 10).Intersect(Span(10, 12)));
+            Assert.Null(Span(8, 9).Intersect(Span(10, 12)));
+        }
+
+        [Fact]
+        public void Subtract_CutsOutTheOtherSpan()
+        {
+            Assert.Equal("14/08-14/09 14/10-14/12", Show(Span(8, 12).Subtract(Span(9, 10))));
+            Assert.Equal("14/10-14/12", Show(Span(8, 12).Subtract(Span(7, 10))));
+            Assert.Equal("14/08-14/10", Show(Span(8, 12).Subtract(Span(10, 13))));
+            Assert.Equal("14/08-14/09", Show(Span(8, 9).Subtract(Span(10, 13))));
+            Assert.Null(Span(8, 12).Subtract(Span(7, 13)));
+        }
+
+        [Fact]
+        public void Constructor_RejectsAnEndBeforeTheStart()
+        {
+            Assert.Throws<ArgumentException>(() => Span(12, 8));
+            Assert.Equal(Span(8, 12), DateSpan.CreateSpanWithMinMax(new DateTime(2026, 12, 14, 12, 0, 0), new DateTime(2026, 12, 14, 8, 0, 0)));
+        }
+
+        [Fact]
+        public void UnionSpanLists_MergesOverlapsAndKeepsTheRestInOrder()
+        {
+            List<DateSpan> a = new List<DateSpan> { Span(8, 10) };
+            List<DateSpan> b = new List<DateSpan> { Span(9, 11), Span(12, 13) };
+            Assert.Equal("14/08-14/11 14/12-14/13", Show(DateSpan.UnionSpanLists(a, b)));
+
+            List<DateSpan> one = new List<DateSpan> { Span(8, 9) };
+            Assert.Same(one, DateSpan.UnionSpanLists(one, new List<DateSpan>()));
+            Assert.Same(one, DateSpan.UnionSpanLists(null, one));
+            Assert.Null(DateSpan.UnionSpanLists(null, null));
+        }
+
+        [Fact]
+        public void UnionSpans_SweepsByTimeOfDay()
+        {
+            List<DateSpan> a = new List<DateSpan> { Span(8, 10), Span(14, 16) };
+            List<DateSpan> b = new List<DateSpan> { Span(9, 11), Span(12, 13) };
+            Assert.Equal("14/08-14/11 14/12-14/13 14/14-14/16", Show(DateSpan.UnionSpans(a, b)));
+
+            // Only the time of day counts: Monday 9-10 and Tuesday 9:30-11 become one span.
+            List<DateSpan> days = DateSpan.UnionSpans(new List<DateSpan> { Span(9, 10, 14) }, new List<DateSpan> { Span(10, 11, 15) });
+            Assert.Equal("14/09-15/11", Show(days));
+        }
+    }
+}
