@@ -61,7 +61,6 @@ int GetTimeZoneInformation(TIME_ZONE_INFORMATION *tzi)
         return 0; /* TIME_ZONE_ID_UNKNOWN */
     }
     tzset();
-    localtime_r(&now, &local);
     memset(tzi, 0, sizeof *tzi);
     tzi->bias = (int32_t)(timezone / 60);
     widen(tzi->standardName, tzname[0]);
@@ -69,6 +68,7 @@ int GetTimeZoneInformation(TIME_ZONE_INFORMATION *tzi)
         return 0; /* TIME_ZONE_ID_UNKNOWN */
     widen(tzi->daylightName, tzname[1]);
     tzi->daylightBias = -60;
+    localtime_r(&now, &local);
     return local.tm_isdst > 0 ? 2 : 1; /* TIME_ZONE_ID_DAYLIGHT : TIME_ZONE_ID_STANDARD */
 }
 
