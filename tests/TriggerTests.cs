@@ -94,5 +94,14 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal(new DateTime(2100, 3, 5, 8, 0, 0), trigger.EvaluateNextRuntime(new DateTime(2100, 1, 20, 8, 0, 0)));
             Assert.Equal(new DateTime(2101, 1, 5, 8, 0, 0), trigger.EvaluateNextRuntime(new DateTime(2100, 3, 20, 8, 0, 0)));
         }
+
+        [Fact]
+        public void Monthly_LateDayMovesToTheSelectedDayOfAShorterMonth()
+        {
+            MonthlyAppServTrigger trigger = new MonthlyAppServTrigger(new DateTime(2027, 1, 5, 8, 0, 0), new[] { 5, 31 }, new[] { 1, 2, 3 });
+            Assert.Equal(new DateTime(2027, 2, 5, 8, 0, 0), trigger.EvaluateNextRuntime(new DateTime(2027, 1, 31, 8, 0, 0)));
+            Assert.Equal(new DateTime(2027, 2, 5, 8, 0, 0), new MonthlyAppServTrigger(new DateTime(2027, 1, 30, 8, 0, 0), new[] { 5 }, new[] { 1, 2 }).EvaluateFirstRuntime());
+            Assert.Equal(new DateTime(2029, 1, 1, 8, 0, 0), new MonthlyAppServTrigger(new DateTime(2028, 2, 29, 8, 0, 0), new[] { 1 }, new[] { 1 }).EvaluateFirstRuntime());
+        }
     }
 }

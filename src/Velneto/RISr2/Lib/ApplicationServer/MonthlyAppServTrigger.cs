@@ -60,12 +60,12 @@ namespace Velneto.RISr2.Lib.ApplicationServer
                 if (iMonth != 0)
                 {
                     // For example, a start on 20 March with May the next month and 5 the lowest
-                    // day gives May, then 5 - 20 = -15 days, which lands on 5 May.
-                    dtNextRuntime = Time.AddMonths(iMonth - Time.Month).AddDays(Days.Min() - Time.Day);
+                    // day gives 5 - 20 = -15 days, 5 March, then May, which lands on 5 May.
+                    dtNextRuntime = Time.AddDays(Days.Min() - Time.Day).AddMonths(iMonth - Time.Month);
                 }
                 else
                 {
-                    dtNextRuntime = Time.AddYears(1).AddMonths(Months.Min() - Time.Month).AddDays(Days.Min() - Time.Day);
+                    dtNextRuntime = Time.AddDays(Days.Min() - Time.Day).AddYears(1).AddMonths(Months.Min() - Time.Month);
                 }
             }
 
@@ -94,11 +94,11 @@ namespace Velneto.RISr2.Lib.ApplicationServer
                 int iMonth = Months.FirstOrDefault(m => m > dtLastRuntime.Month);
                 if (iMonth != 0)
                 {
-                    dtNextRuntime = dtLastRuntime.AddMonths(iMonth - dtLastRuntime.Month).AddDays(Days.Min() - dtLastRuntime.Day);
+                    dtNextRuntime = dtLastRuntime.AddDays(Days.Min() - dtLastRuntime.Day).AddMonths(iMonth - dtLastRuntime.Month);
                 }
                 else
                 {
-                    dtNextRuntime = dtLastRuntime.AddYears(1).AddMonths(Months.Min() - dtLastRuntime.Month).AddDays(Days.Min() - dtLastRuntime.Day);
+                    dtNextRuntime = dtLastRuntime.AddDays(Days.Min() - dtLastRuntime.Day).AddYears(1).AddMonths(Months.Min() - dtLastRuntime.Month);
                 }
             }
 
