@@ -58,6 +58,13 @@ namespace Velneto.RISr2.Lib.Tests
             List<DateSpan> a = new List<DateSpan> { Span(8, 10) };
             List<DateSpan> b = new List<DateSpan> { Span(9, 11), Span(12, 13) };
             Assert.Equal("14/08-14/11 14/12-14/13", Show(DateSpan.UnionSpanLists(a, b)));
+            Assert.Equal("14/08-14/11 14/14-14/16", Show(DateSpan.UnionSpanLists(new List<DateSpan> { Span(8, 10), Span(14, 16) }, new List<DateSpan> { Span(9, 11) })));
+            Assert.Equal("14/08-14/09 14/14-14/17", Show(DateSpan.UnionSpanLists(new List<DateSpan> { Span(14, 16) }, new List<DateSpan> { Span(8, 9), Span(15, 17) })));
+            List<DateSpan> half = new List<DateSpan> { Span(8, 10), new DateSpan(new DateTime(2026, 12, 14, 10, 30, 0), new DateTime(2026, 12, 14, 12, 0, 0)) };
+            Assert.Equal("14/08-14/12 14/20-14/21", Show(DateSpan.UnionSpanLists(half, new List<DateSpan> { Span(9, 11), Span(20, 21) })));
+            List<DateSpan> inside = new List<DateSpan> { Span(8, 11), new DateSpan(new DateTime(2026, 12, 14, 12, 0, 0), new DateTime(2026, 12, 14, 13, 30, 0)) };
+            Assert.Equal("14/08-14/11 14/12-14/14", Show(DateSpan.UnionSpanLists(new List<DateSpan> { Span(9, 10), Span(13, 14) }, inside)));
+            Assert.Equal("14/08-14/10 14/14-14/18", Show(DateSpan.UnionSpanLists(new List<DateSpan> { Span(8, 10), Span(14, 16) }, new List<DateSpan> { Span(15, 18) })));
 
             List<DateSpan> one = new List<DateSpan> { Span(8, 9) };
             Assert.Same(one, DateSpan.UnionSpanLists(one, new List<DateSpan>()));

@@ -288,13 +288,12 @@ namespace Velneto.RISr2.Lib.util
                 List<DateSpan> overlappedDates = new List<DateSpan>();
                 foreach (DateSpan dsA in listA)
                 {
-                    // Each disjoint pair adds both spans. The repeats are removed by Distinct at
-                    // the end.
+                    // Each disjoint pair adds the span of A. The repeats are removed by Distinct
+                    // at the end.
                     if (dsA.Start > dsB.End || dsA.End < dsB.Start)
                     {
                         //there's no overlap.Don't concern.
                         unionList.Add(dsA);
-                        unionList.Add(dsB);
                     }
                     else
                     {
@@ -315,6 +314,7 @@ namespace Velneto.RISr2.Lib.util
                 {
                     //no dates overlapped.Just add.
                     listA.Add(dsB);
+                    unionList.Add(dsB);
                 }
                 else
                 {
@@ -342,7 +342,8 @@ namespace Velneto.RISr2.Lib.util
                             }
                             else
                             {
-                                overlappedDates[0] = dsB;//both are the same.No problem with creating new object.
+                                overlappedDates[0].Start = dsB.Start;
+                                overlappedDates[0].End = dsB.End;
                             }
                         }
                         if (!unionList.Contains(overlappedDates[0]))
@@ -366,7 +367,11 @@ namespace Velneto.RISr2.Lib.util
                                 endDate = od.End;
                             }
                         }
-                        unionList.Add(new DateSpan(startDate, endDate));
+                        // The merged span replaces the overlapped spans in listA and the result.
+                        listA.RemoveAll(overlappedDates.Contains);
+                        unionList.RemoveAll(overlappedDates.Contains);
+                        listA.Add(new DateSpan(startDate, endDate));
+                        unionList.Add(listA[listA.Count - 1]);
                     }
                 }
             }
