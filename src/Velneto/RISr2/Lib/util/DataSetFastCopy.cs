@@ -15,6 +15,12 @@ namespace Velneto.RISr2.Lib.util
     /// </summary>
     public static class DataSetFastCopy
     {
+        // The private field behind DataSet.EnforceConstraints: "enforceConstraints" in .NET
+        // Framework, "_enforceConstraints" in Mono.
+        private static readonly FieldInfo enforceConstraintsField =
+            typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance) ??
+            typeof(DataSet).GetField("_enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
+
         public static IEnumerable<DataTable> EnumerateTables(this DataSet ds)
         {
             foreach (DataTable currTab in ds.Tables)
@@ -86,10 +92,8 @@ namespace Velneto.RISr2.Lib.util
             {
                 // The private field is written instead of the property, because setting
                 // EnforceConstraints to true validates every existing row. This depends on
-                // System.Data having a non-public field of that name: "enforceConstraints" in
-                // .NET Framework, "_enforceConstraints" in Mono.
-                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance) ?? typeof(DataSet).GetField("_enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
-                fi.SetValue(ds, enforceConstraints);
+                // System.Data having that non-public field.
+                enforceConstraintsField.SetValue(ds, enforceConstraints);
             }
         }
 
@@ -130,8 +134,7 @@ namespace Velneto.RISr2.Lib.util
             // settting the enforceConstraint back to original value.
             if (enforceConstraints)
             {
-                FieldInfo fi = typeof(DataSet).GetField("enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance) ?? typeof(DataSet).GetField("_enforceConstraints", BindingFlags.NonPublic | BindingFlags.Instance);
-                fi.SetValue(newDs, enforceConstraints);
+                enforceConstraintsField.SetValue(newDs, enforceConstraints);
             }
 
             return newDs;
