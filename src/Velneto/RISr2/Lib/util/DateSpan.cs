@@ -302,10 +302,6 @@ namespace Velneto.RISr2.Lib.util
                         {
                             unionList.Remove(dsA);
                         }
-                        if (unionList.Contains(dsB))
-                        {
-                            unionList.Remove(dsB);
-                        }
                     }
                 }
                 // An unmatched dsB is appended to the caller's listA, so later spans of listB are
@@ -370,8 +366,9 @@ namespace Velneto.RISr2.Lib.util
                         // The merged span replaces the overlapped spans in listA and the result.
                         listA.RemoveAll(overlappedDates.Contains);
                         unionList.RemoveAll(overlappedDates.Contains);
-                        listA.Add(new DateSpan(startDate, endDate));
-                        unionList.Add(listA[listA.Count - 1]);
+                        DateSpan merged = new DateSpan(startDate, endDate);
+                        listA.Add(merged);
+                        unionList.Add(merged);
                     }
                 }
             }
