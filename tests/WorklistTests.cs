@@ -95,6 +95,8 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal("DESC", sort.Rows[0]["ORDER"]);
 
             helper.deleteSort(filter, "exam_date");
+            helper.addSort(filter, "Room_Name", null, false);
+            helper.deleteSort(filter, "Room_Name");
             Assert.Equal("PATIENT_NAME", sort.Rows.Cast<DataRow>().Single()["COLUMN_NAME"]);
 
             helper.clearSort(filter);

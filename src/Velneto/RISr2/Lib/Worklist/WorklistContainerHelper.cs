@@ -208,7 +208,7 @@ namespace Velneto.RISr2.Lib.Worklist
             for (int i = dsFilter.Tables["SORT"].Rows.Count - 1; i >= 0; i--)
             {
 
-                if (columnName.ToUpper().Equals(dsFilter.Tables["SORT"].Rows[i]["COLUMN_NAME"]))
+                if (columnName.ToUpper().Equals(dsFilter.Tables["SORT"].Rows[i]["COLUMN_NAME"].ToString().ToUpper()))
                 {
 
                     dsFilter.Tables["SORT"].Rows[i].Delete();
