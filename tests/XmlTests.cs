@@ -87,6 +87,7 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal(3, ((ILinedXmlNode)imported).LineNumber);
             Assert.Equal(file, ((ILinedXmlNode)imported).FileName);
             Assert.Equal(5, ((ILinedXmlNode)imported.SelectSingleNode("modality")).LineNumber);
+            Assert.Equal("CT1", target.ImportLinedNode(((XmlNode)room).Attributes["name"]).Value);
         }
 
         [Fact]

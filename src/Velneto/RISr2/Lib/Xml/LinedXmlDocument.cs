@@ -125,9 +125,22 @@ namespace Velneto.RISr2.Lib.Xml
 				(retval as ILinedXmlNode).FileName = (aNode as ILinedXmlNode).FileName;
 				(retval as ILinedXmlNode).LineNumber = (aNode as ILinedXmlNode).LineNumber;
 			}
-			foreach (XmlNode childNode in aNode.ChildNodes)
+			// The base import copies an element's attributes with this document's line and an
+			// attribute's text too, so attributes are imported again with their own line and
+			// their text is not appended twice.
+			if (aNode.Attributes != null)
 			{
-				retval.AppendChild(ImportLinedNode(childNode));
+				foreach (XmlAttribute attribute in aNode.Attributes)
+				{
+					retval.Attributes.SetNamedItem(ImportLinedNode(attribute));
+				}
+			}
+			if (aNode.NodeType != XmlNodeType.Attribute)
+			{
+				foreach (XmlNode childNode in aNode.ChildNodes)
+				{
+					retval.AppendChild(ImportLinedNode(childNode));
+				}
 			}
 			return retval;
 		}
