@@ -65,6 +65,15 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal(3, Rows(partial, "PATIENT").Length);
             Assert.Equal(new object[] { 11, 2 }, Rows(partial, "ORDER")[1]);
             Assert.Equal("North", partial.ExtendedProperties["site"]);
+
+            DataSet edited = Orders();
+            edited.AcceptChanges();
+            edited.Tables["PATIENT"].Rows[0]["NAME"] = "Smyth";
+            DataSet incoming = Orders();
+            incoming.Tables["PATIENT"].Columns.Add("ROOM", typeof(string));
+            edited.FastMerge(incoming, true, MissingSchemaAction.Ignore);
+            Assert.Equal("Smyth", edited.Tables["PATIENT"].Rows[0]["NAME"]);
+            Assert.False(edited.Tables["PATIENT"].Columns.Contains("ROOM"));
         }
 
         [Fact]

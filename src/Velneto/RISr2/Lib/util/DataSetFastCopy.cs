@@ -70,7 +70,7 @@ namespace Velneto.RISr2.Lib.util
                     DataTable targetTab = other.Tables[currTab.TableName];
                     if (targetTab != null)
                     {
-                        currTab.Merge(targetTab);
+                        currTab.Merge(targetTab, preserveChanges, missingAction);
                     }
                 }
                 catch (Exception ex)
