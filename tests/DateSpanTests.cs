@@ -73,15 +73,17 @@ namespace Velneto.RISr2.Lib.Tests
         }
 
         [Fact]
-        public void UnionSpans_SweepsByTimeOfDay()
+        public void UnionSpans_SweepsByDateAndTime()
         {
             List<DateSpan> a = new List<DateSpan> { Span(8, 10), Span(14, 16) };
             List<DateSpan> b = new List<DateSpan> { Span(9, 11), Span(12, 13) };
             Assert.Equal("14/08-14/11 14/12-14/13 14/14-14/16", Show(DateSpan.UnionSpans(a, b)));
 
-            // Only the time of day counts: Monday 9-10 and Tuesday 9:30-11 become one span.
             List<DateSpan> days = DateSpan.UnionSpans(new List<DateSpan> { Span(9, 10, 14) }, new List<DateSpan> { Span(10, 11, 15) });
-            Assert.Equal("14/09-15/11", Show(days));
+            Assert.Equal("14/09-14/10 15/10-15/11", Show(days));
+            DateSpan night = new DateSpan(new DateTime(2026, 12, 14, 22, 0, 0), new DateTime(2026, 12, 15, 2, 0, 0));
+            Assert.Equal("14/08-14/09 14/22-15/03", Show(DateSpan.UnionSpans(new List<DateSpan> { night }, new List<DateSpan> { Span(8, 9), Span(1, 3, 15) })));
+            Assert.Equal("14/08-14/12", Show(DateSpan.UnionSpans(new List<DateSpan> { Span(8, 10) }, new List<DateSpan> { Span(10, 12) })));
         }
     }
 }

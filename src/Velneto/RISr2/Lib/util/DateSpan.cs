@@ -384,7 +384,7 @@ namespace Velneto.RISr2.Lib.util
          * for every instance of the DateSpan object
          * 
          * Algorithm:
-         * 1.sort the union of the two span lists based on time independent of the day.
+         * 1.sort the union of the two span lists by date and time, a start before an end at the same instant.
          * 2.for each start date in the sorted list, push it onto a stack
          * 3.perform the following until there is only one element in the stack
          *  a. for each end date encountered, pop() the top element of the stack. 
@@ -423,8 +423,6 @@ namespace Velneto.RISr2.Lib.util
                 return spanListB;
             }
             #endregion
-            // The sweep sorts by time of day only and ignores dates. E.g. Mon 09:00-10:00 and Tue
-            // 09:30-11:00 become one span, Mon 09:00 to Tue 11:00.
             List<DateSpan> unionSpan = new List<DateSpan>();
 
             List<SortedDateTime> timeList = new List<SortedDateTime>();
@@ -452,7 +450,7 @@ namespace Velneto.RISr2.Lib.util
                 timeList.Add(etimeA);
             }
             //sort
-            timeList.Sort(CompareDateTimeByTimeOfDay);
+            timeList.Sort(CompareDateTimeStartFirst);
 
             // Use the stack
             Stack<DateTime> timesStack = new Stack<DateTime>();
@@ -490,12 +488,13 @@ namespace Velneto.RISr2.Lib.util
         #region Internal Utility Method
 
         /// <summary>
-        /// Compare the two datetimes by the time of the day and exclude the day.
+        /// Compare the two datetimes, day included; at the same instant a start comes before an end,
+        /// so touching spans merge and a zero-length span opens before it closes.
         /// </summary>
         /// <param name="dateA"> Input datetime </param>
         /// <param name="dateB"> Input datetime </param>
         /// <returns> -1 if dateA earlier than dateB,0 if dateA == dateB,1 otherwise</returns>
-        private static int CompareDateTimeByTimeOfDay(SortedDateTime dateA, SortedDateTime dateB)
+        private static int CompareDateTimeStartFirst(SortedDateTime dateA, SortedDateTime dateB)
         {
             // Nulls sort before any non-null entry.
             if (dateA == null)
@@ -513,8 +512,10 @@ namespace Velneto.RISr2.Lib.util
                 {
                     return 1;
                 }
+                else if (dateA.time != dateB.time)
+                    return dateA.time.CompareTo(dateB.time);
                 else
-                    return dateA.time.TimeOfDay.CompareTo(dateB.time.TimeOfDay);
+                    return dateA.position.CompareTo(dateB.position);
             }
         }
 
