@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using garvaria;
 using Velneto.RISr2.Lib.util;
 using Xunit;
@@ -172,6 +173,12 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal(500m, finder.DetermineClosestFilmRoom(1, org));
             Assert.Equal(0m, finder.DetermineClosestFilmRoom(4, org));
             Assert.Equal(0m, finder.DetermineClosestFilmRoom(99, org));
+
+            // Lookups while another thread assigns the structure again still see all of it.
+            Task writer = Task.Run(() => { for (int i = 0; i < 5000; i++) finder.OrganizationStructure = org; });
+            while (!writer.IsCompleted)
+                Assert.Equal(500m, finder.DetermineClosestFilmRoom(3, org));
+            writer.Wait();
 
             Assert.Throws<ArgumentException>(() => finder.OrganizationStructure = new DataSet("Other"));
         }

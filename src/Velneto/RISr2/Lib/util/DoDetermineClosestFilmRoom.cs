@@ -86,31 +86,36 @@ namespace Velneto.RISr2.Lib.util
             decimal orgKey = aOrgStructureKey;
 
             decimal defaultFolderLocationKey = new decimal();
-            while (isDone == false)
+            // The walk holds the same lock as the setter, so it never reads a structure that is
+            // being cleared and refilled.
+            lock (lockObject)
             {
-                DataRow[] lRows = mOrganizationStructure.Tables[ORG_STRUCTURE].Select(ORG_STRUCTURE_KEY + " = '" + orgKey + "'");
-                DataRow lRow = lRows.Length > 0 ? lRows[0] : null;
+                while (isDone == false)
+                {
+                    DataRow[] lRows = mOrganizationStructure.Tables[ORG_STRUCTURE].Select(ORG_STRUCTURE_KEY + " = '" + orgKey + "'");
+                    DataRow lRow = lRows.Length > 0 ? lRows[0] : null;
 
-                // An unknown key ends the walk, and 0 is returned.
-                if (lRow == null)
-                {
-                    break;
-                }
-                // A default of 0 or less counts as unset, and the walk moves to the parent.
-                if (!(lRow[DEFAULT_FOLDER_LOCATION_KEY] is DBNull) && lRow[DEFAULT_FOLDER_LOCATION_KEY] != null && decimal.Parse(lRow[DEFAULT_FOLDER_LOCATION_KEY].ToString()) > 0)
-                {
-                    defaultFolderLocationKey = decimal.Parse(lRow[DEFAULT_FOLDER_LOCATION_KEY].ToString());
-                    isDone = true;
-                }
-                else
-                {
-                    if (lRow[PARENT_ORG_STRUCTURE_KEY] != null && lRow[PARENT_ORG_STRUCTURE_KEY].ToString().Length > 0)
+                    // An unknown key ends the walk, and 0 is returned.
+                    if (lRow == null)
                     {
-                        orgKey = decimal.Parse(lRow[PARENT_ORG_STRUCTURE_KEY].ToString());
+                        break;
+                    }
+                    // A default of 0 or less counts as unset, and the walk moves to the parent.
+                    if (!(lRow[DEFAULT_FOLDER_LOCATION_KEY] is DBNull) && lRow[DEFAULT_FOLDER_LOCATION_KEY] != null && decimal.Parse(lRow[DEFAULT_FOLDER_LOCATION_KEY].ToString()) > 0)
+                    {
+                        defaultFolderLocationKey = decimal.Parse(lRow[DEFAULT_FOLDER_LOCATION_KEY].ToString());
+                        isDone = true;
                     }
                     else
                     {
-                        break;
+                        if (lRow[PARENT_ORG_STRUCTURE_KEY] != null && lRow[PARENT_ORG_STRUCTURE_KEY].ToString().Length > 0)
+                        {
+                            orgKey = decimal.Parse(lRow[PARENT_ORG_STRUCTURE_KEY].ToString());
+                        }
+                        else
+                        {
+                            break;
+                        }
                     }
                 }
             }
