@@ -53,6 +53,7 @@ namespace Velneto.RISr2.Lib.Tests
             VSDebug.ShowVSOutputMessages = false;
             VSDebug.DisplayErrorToVSDeveloper("caption", new Exception("inner"));
             VSDebug.DisplayErrorToVSDeveloperOrTestInRis("caption", new Exception("inner"));
+            VSDebug.DisplayErrorToVSDeveloper(null, new Exception("inner"));
 
             VSDebug.ShowVSOutputMessages = true;
             VSDebug.UsingTestInRIS = true;

@@ -112,7 +112,7 @@ namespace Velneto.RISr2.garvaRia.util
         private static void DisplayErrorToVSDeveloper(string msgCaption, System.Exception e, bool blnAlsoDisplayIfTestInRis)
         {
             // Avoid popup messages that occur in the Schedule Job.
-            if (msgCaption.Contains("SCHEDULEDJOB"))
+            if (msgCaption != null && msgCaption.Contains("SCHEDULEDJOB"))
             {
                 return;
             }
@@ -139,8 +139,10 @@ namespace Velneto.RISr2.garvaRia.util
 
                 Microsoft.SqlServer.MessageBox.ExceptionMessageBox emb = new Microsoft.SqlServer.MessageBox.ExceptionMessageBox(useEx);
                 emb.Caption = appDisplayMsg;
-                // The new TopMost form as owner keeps the box in front of other windows.
-                emb.Show(new Form() { TopMost = true });
+                // The new TopMost form as owner keeps the box in front of other windows. The box
+                // is modal, so the form is disposed once it is closed.
+                using (Form owner = new Form() { TopMost = true })
+                    emb.Show(owner);
             }
         }
 
