@@ -41,6 +41,10 @@ namespace Velneto.RISr2.Lib.Tests
 
             Assert.Equal(11, packed[0]);
             Assert.Equal(text.Replace("\r\n", ""), DataCompression.Decompress(packed));
+
+            // Over one 8 KB read, with two-byte characters that straddle the reads.
+            string wide = "a" + new string('\u00e4', 6000);
+            Assert.Equal(wide, DataCompression.Decompress(DataCompression.Compress(wide)));
         }
 
         [Fact]

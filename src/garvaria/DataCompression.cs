@@ -74,6 +74,9 @@ namespace garvaria
 				int total = 0;
 
 				byte[] buffer = new byte[1024*8];
+				// The decoder keeps the bytes of a character split between two reads.
+				Decoder decoder = Encoding.Default.GetDecoder();
+				char[] chars = new char[Encoding.Default.GetMaxCharCount(buffer.Length)];
 				MemoryStream tmpStr = new MemoryStream(data);
 				GZipStream gzip = null;
 				try
@@ -86,7 +89,7 @@ namespace garvaria
 						if(read > 0)
 						{
 							total += read;
-							str.Append(System.Text.Encoding.Default.GetString(buffer, 0, read));
+							str.Append(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
 						}
 						else
 							break;
