@@ -214,6 +214,7 @@ namespace Velneto.RISr2.Lib.Tests
             Assert.Equal("room13", label(calculator, new object[] { "room", 3 }));
             Assert.Null(DynamicMethodDelegateFactory.Create(typeof(Calculator).GetMethod("Reset"))(calculator, new object[0]));
             Assert.Equal(0, calculator.Offset);
+            Assert.Equal(new DateTime(2026, 12, 15), DynamicMethodDelegateFactory.Create(typeof(DateTime).GetMethod("AddDays"))(new DateTime(2026, 12, 14), new object[] { 1.0 }));
 
             Assert.Throws<TargetParameterCountException>(() => label(calculator, new object[] { "room" }));
         }

@@ -72,6 +72,9 @@ namespace garvaria
 			{
 				// Pushes the object onto the evaluation stack
 				il.Emit(OpCodes.Ldarg_0);
+				// A struct's own method takes 'this' as a pointer to the value inside the box
+				if (method.DeclaringType.IsValueType)
+					il.Emit(OpCodes.Unbox, method.DeclaringType);
 			}
 
 			// Loop through and get all of the arguments
@@ -99,10 +102,10 @@ namespace garvaria
 				}
 			}
 
-			// Check if the method is final or static and if so call it
-			if (method.IsFinal || method.IsStatic)
+			// Check if the method is final, static or a struct's own and if so call it
+			if (method.IsFinal || method.IsStatic || method.DeclaringType.IsValueType)
 			{
-				// Final or static - so call, not callvirt (callvirt needs an instance)
+				// Final, static or on a struct - so call, not callvirt (callvirt needs an object reference)
 				il.Emit(OpCodes.Call, method);
 			}
 			else
@@ -131,7 +134,9 @@ namespace garvaria
 			il.Emit(OpCodes.Ret);
 
 			// Create the delegate
-			mDynamicMethodCache[method] = dynamicMethodExec.CreateDelegate(typeof(DynamicMethodDelegate));
+			// Hashtable allows one writer at a time
+			lock (mDynamicMethodCache.SyncRoot)
+				mDynamicMethodCache[method] = dynamicMethodExec.CreateDelegate(typeof(DynamicMethodDelegate));
 			return (DynamicMethodDelegate)mDynamicMethodCache[method];
 
 		}
