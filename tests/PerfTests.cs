@@ -12,6 +12,10 @@ namespace Velneto.RISr2.Lib.Tests
 {
     public class PerfTests
     {
+        // Mark's folder outside a web application. Off Windows it is only a prefix of the file
+        // names in the working folder.
+        private const string PerfFolder = @"C:\perf\\";
+
         [Fact]
         public void Marks_WritePerfLinesThatGetSummaryLinesSums()
         {
@@ -21,17 +25,19 @@ namespace Velneto.RISr2.Lib.Tests
             Environment.CurrentDirectory = folder;
             try
             {
-                File.WriteAllText("config.txt", "Marks_\n0\n");
+                File.WriteAllText(PerfFolder + "config.txt", "Marks_\n0\n");
                 TimeDiffHelper.Mark();
                 Thread.Sleep(20);
                 TimeDiffHelper.Mark("scan loaded");
 
                 string perfFile = "perf" + Thread.CurrentThread.ManagedThreadId + ".txt";
-                string line = File.ReadAllLines(perfFile).Single(l => l.Length > 0);
+                string line = File.ReadAllLines(PerfFolder + perfFile).Single(l => l.Length > 0);
                 Assert.Contains(" - PerfTests.Marks_WritePerfLinesThatGetSummaryLinesSums scan loaded: ", line);
                 int ms = int.Parse(line.Substring(line.LastIndexOf(' ') + 1));
                 Assert.InRange(ms, 15, 10000);
 
+                // getSummaryLines runs in the perf folder.
+                File.Move(PerfFolder + perfFile, perfFile);
                 List<string> summary = GetSummaryLines.getSummaryLines();
 
                 Assert.False(File.Exists(perfFile));

@@ -71,6 +71,7 @@ namespace garvaria
        {
 		   // Line one of config.txt is a regex matched against the log prefix. An optional line
 		   // two sets the minimum interval in ms to log (default 10).
+		   init();
 		   string[] configLines = File.ReadAllLines(mPath + "config.txt");
 		   string includePatt = configLines[0].Trim();
 		   int excludeSize = 10;
@@ -83,11 +84,15 @@ namespace garvaria
 		   string key = sf.GetFileName() + sf.GetMethod().Name;
 		   if (!mPrevMarks.Contains(key))
 		   {
-			   mPrevMarks[key] = new object[] { sf.GetFileLineNumber(), nowSpeed };
+			   lock (MyLock)
+				   mPrevMarks[key] = new object[] { sf.GetFileLineNumber(), nowSpeed };
 		   }
 		   else
 		   {
 			   int lastLineNo = (int)(((object[])mPrevMarks[key])[0]);
+			   // Every mark starts the next interval, whether it is logged or not.
+			   long prevMS = (long)(((object[])mPrevMarks[key])[1]);
+			   ((object[])mPrevMarks[key])[1] = nowSpeed;
 			   // mark from a different line!
 			   if(lastLineNo < sf.GetFileLineNumber()) 
 			   {
@@ -102,7 +107,7 @@ namespace garvaria
 				   }
 
 
-				int ms = (int)(nowSpeed - (long)(((object[])mPrevMarks[key])[1]));
+				int ms = (int)(nowSpeed - prevMS);
 
 				if (ms < excludeSize)
 						return;
