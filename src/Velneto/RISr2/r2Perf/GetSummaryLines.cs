@@ -23,9 +23,9 @@ namespace Velneto.RISr2.r2Perf
                     if (line.Length > 0)
                     {			//Pool Transaction 1.310(c:15:31): loadBO 4
                         Entry entry = new Entry(line);
-                        // Keyed by timestamp, so entries with the same time overwrite each other
-                        // and only the last one read is kept.
-                        ht[entry.strTime] = entry;
+                        // Keyed by timestamp, with a running count after it so entries with the
+                        // same time are all kept.
+                        ht[entry.strTime + "_" + ht.Count] = entry;
                     }
                 }
             }
