@@ -134,7 +134,6 @@ namespace garvaria
 					}
 				}
 			}
-			((object[])mPrevMarks[key])[1] = nowSpeed;
 		}
 
 		private static void init()
