@@ -25,7 +25,7 @@ namespace garvaria
 		[DllImport("kernel32.dll")]
        	[SuppressUnmanagedCodeSecurity]
 		private static extern short QueryPerformanceFrequency(
-			out long x );
+			out long frequency );
 
 		/// <summary>
 		/// Keyed by file name plus method name; each entry holds the first mark's line number and
@@ -57,14 +57,14 @@ namespace garvaria
 		/// </summary>
 		public static long Ticks()
 		{
-			long ational = 0;
-			QueryPerformanceCounter(out ational );
+			long count = 0;
+			QueryPerformanceCounter(out count );
 			if (mFreq == 1)
 				QueryPerformanceFrequency(out mFreq);
 
-			ational /= mFreq / 1000; // to millisecond
+			count /= mFreq / 1000; // to millisecond
 
-			return ational;
+			return count;
 		}
 
        public static void Mark(string desc, StackFrame sf)
@@ -80,19 +80,19 @@ namespace garvaria
 			   excludeSize = int.Parse(configLines[1]);
 		   }
   
-		   long nowSpeed = Ticks();
+		   long nowMS = Ticks();
 		   string key = sf.GetFileName() + sf.GetMethod().Name;
 		   if (!mPrevMarks.Contains(key))
 		   {
 			   lock (MyLock)
-				   mPrevMarks[key] = new object[] { sf.GetFileLineNumber(), nowSpeed };
+				   mPrevMarks[key] = new object[] { sf.GetFileLineNumber(), nowMS };
 		   }
 		   else
 		   {
 			   int lastLineNo = (int)(((object[])mPrevMarks[key])[0]);
 			   // Every mark starts the next interval, whether it is logged or not.
 			   long prevMS = (long)(((object[])mPrevMarks[key])[1]);
-			   ((object[])mPrevMarks[key])[1] = nowSpeed;
+			   ((object[])mPrevMarks[key])[1] = nowMS;
 			   // mark from a different line!
 			   if(lastLineNo < sf.GetFileLineNumber()) 
 			   {
@@ -107,7 +107,7 @@ namespace garvaria
 				   }
 
 
-				int ms = (int)(nowSpeed - prevMS);
+				int ms = (int)(nowMS - prevMS);
 
 				if (ms < excludeSize)
 						return;
@@ -115,9 +115,9 @@ namespace garvaria
 
 					StringBuilder buf = new StringBuilder();
 					// A blank line separates entries more than one second apart.
-					if (nowSpeed - lastMS > 1000)
+					if (nowMS - lastMS > 1000)
 						buf.Append("\r\n");
-					lastMS = nowSpeed;
+					lastMS = nowMS;
 
 
 					buf.Append(str + ms.ToString());
