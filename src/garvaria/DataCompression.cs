@@ -68,7 +68,7 @@ namespace garvaria
 
 			// added a padding char at the start of the content so it properly differentiates
 			// between compressed data and text data; this prevents double-compressions
-			if (data[0] == 11)
+			if (data[0] == COMPRESSION_MARK)
 			{
 				StringBuilder str = new StringBuilder();
 				int total = 0;
@@ -280,7 +280,7 @@ namespace garvaria
 						}
 						finally
 						{
-							((GZipStream)gzip).Dispose();
+							gzip.Dispose();
 						}
 					}
 					finally
