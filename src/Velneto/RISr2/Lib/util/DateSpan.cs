@@ -51,7 +51,7 @@ namespace Velneto.RISr2.Lib.util
         public DateSpan Union(DateSpan other)
         {
             // A null argument yields null, not this span.
-            if (other == (DateSpan)null)
+            if (other == null)
             {
                 return NoValueDateSpan;
             }
@@ -81,7 +81,7 @@ namespace Velneto.RISr2.Lib.util
         //return the intersection of two spans
         public DateSpan Intersect(DateSpan other)
         {
-            if (other == (DateSpan)null)
+            if (other == null)
             {
                 return NoValueDateSpan;
             }
@@ -521,9 +521,9 @@ namespace Velneto.RISr2.Lib.util
 
         private static int compareDateSpansByStartDate(DateSpan dsA, DateSpan dsB)
         {
-            if (dsA == (DateSpan)null)
+            if (dsA == null)
             {
-                if (dsB == (DateSpan)null)
+                if (dsB == null)
                 {
                     return 0;
                 }
@@ -532,7 +532,7 @@ namespace Velneto.RISr2.Lib.util
             }
             else
             {
-                if (dsB == (DateSpan)null)
+                if (dsB == null)
                 {
                     return 1;
                 }
@@ -571,9 +571,9 @@ namespace Velneto.RISr2.Lib.util
     {
         public bool Equals(DateSpan spanA, DateSpan spanB)
         {
-            if (spanA == (DateSpan)null)
+            if (spanA == null)
             {
-                if (spanB == (DateSpan)null)
+                if (spanB == null)
                 {
                     return true;
                 }
@@ -582,7 +582,7 @@ namespace Velneto.RISr2.Lib.util
             }
             else
             {
-                if (spanB == (DateSpan)null)
+                if (spanB == null)
                 {
                     return false;
                 }
@@ -597,7 +597,7 @@ namespace Velneto.RISr2.Lib.util
         /// </summary>
         public int GetHashCode(DateSpan span)
         {
-            if (span == (DateSpan)null)
+            if (span == null)
             {
                 return 0;
             }
