@@ -130,7 +130,7 @@ namespace Velneto.RISr2.Lib.Worklist
 
                 if (value.GetType() == typeof(decimal))
                 {
-                    newFilterRow["DECIMAL_VALUE"] = (decimal)value;
+                    newFilterRow["DECIMAL_VALUE"] = value;
                 }
                 else if (value.GetType() == typeof(string))
                 {
@@ -138,7 +138,7 @@ namespace Velneto.RISr2.Lib.Worklist
                 }
                 else if (value.GetType() == typeof(DateTime))
                 {
-                    newFilterRow["DATE_VALUE"] = (DateTime)value;
+                    newFilterRow["DATE_VALUE"] = value;
                 }
                 else
                 {
