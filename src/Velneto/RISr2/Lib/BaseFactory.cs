@@ -20,7 +20,7 @@ namespace Velneto.RISr2.Lib
 
             if (mObjects.ContainsKey(aObjectID))
             {
-                Type objType = (Type)mObjects[aObjectID];
+                Type objType = mObjects[aObjectID];
                 if (objType != null)
                 {
                     result = Activator.CreateInstance(objType);
@@ -131,8 +131,7 @@ namespace Velneto.RISr2.Lib
                     // so it needs a parameterless constructor.
                     if (aBaseType.GetInterface("IFactorable") != null)
                     {
-                        IFactorable factInstance = null;
-                        factInstance = (IFactorable)Activator.CreateInstance(aType);
+                        IFactorable factInstance = (IFactorable)Activator.CreateInstance(aType);
                         factoryIdentifier = factInstance.getFactoryIdentifier();
                     }
                     else
