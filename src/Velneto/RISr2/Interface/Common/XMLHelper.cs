@@ -27,8 +27,7 @@ namespace Velneto.RISr2.Interface.Common
             // Load.
             xslt.Load(xreader);
             xslt.Transform(xreaderRawXml, null, writer);
-            rawXml = writer.ToString();
-            return rawXml;
+            return writer.ToString();
         }
 
         /// <summary>
@@ -61,7 +60,6 @@ namespace Velneto.RISr2.Interface.Common
         /// </summary>
         public static string getIndentedXml(XmlDocument aDoc)
         {
-            string result = "";
             using (MemoryStream m = new MemoryStream())
             {
                 using (XmlTextWriter xtw = new XmlTextWriter(m, System.Text.Encoding.Unicode))
@@ -74,8 +72,7 @@ namespace Velneto.RISr2.Interface.Common
                     m.Position = 0;
                     using (StreamReader reader = new StreamReader(m))
                     {
-                        result = reader.ReadToEnd();
-                        return result;
+                        return reader.ReadToEnd();
                     }
                 }
             }
@@ -105,7 +102,6 @@ namespace Velneto.RISr2.Interface.Common
         /// </summary>
         public static string GetHtmlFromXMl(string sUrl)
         {
-            string acsFeedURL;
             string atomXmlToHtml = Resources.AtomXmlToHtml;
             StringReader sreader = new StringReader(atomXmlToHtml);
 
@@ -115,8 +111,7 @@ namespace Velneto.RISr2.Interface.Common
             StringWriter writer = new StringWriter();
             xslt.Load(xreader);
             xslt.Transform(sUrl, null, writer);
-            acsFeedURL = writer.ToString();
-            return acsFeedURL;
+            return writer.ToString();
         }
     }
 }

@@ -70,9 +70,7 @@ namespace Velneto.RISr2.Lib.util
         public byte[] Decrypt(string text)
         {
             byte[] input = Convert.FromBase64String(text);
-            var decryptedBytes = Transform(input, mProvider.CreateDecryptor(mKey, mIv));
-
-            return decryptedBytes;
+            return Transform(input, mProvider.CreateDecryptor(mKey, mIv));
         }
 
         private byte[] Transform(byte[] input, ICryptoTransform CryptoTransform)
